@@ -314,8 +314,8 @@ namespace ZalleDor
         }
 
         /// <summary>
-        /// Stored widths are applied unscaled, so a value saved at one form size is restored as a
-        /// raw pixel width.
+        /// Stored widths are scaled back from the 1920-pixel reference screen and the form's share
+        /// of the working area that SaveColumnWidth applied.
         /// </summary>
         private void LoadColumnWidth()
         {
@@ -323,6 +323,8 @@ namespace ZalleDor
             {
                 UserPreferencesGeneric userPreferencesGeneric = new UserPreferencesGeneric();
                 userPreferencesGeneric.LoadSettingsFile(MainWorker.userPathSettings + "\\MainListColumnWidth.xml");
+                double num = 1920f / Screen.PrimaryScreen.WorkingArea.Width;
+                double num2 = (float)base.Width / (float)Screen.PrimaryScreen.WorkingArea.Width;
                 for (int i = 0; i < listView1.Columns.Count; i++)
                 {
                     string userPerferences = userPreferencesGeneric.GetUserPerferences(listView1.Columns[i].Text, "");
@@ -334,7 +336,7 @@ namespace ZalleDor
                     int result = 0;
                     if (int.TryParse(userPerferences, out result))
                     {
-                        listView1.Columns[i].Width = result;
+                        listView1.Columns[i].Width = (int)Math.Round(result * num2 / num, 0);
                     }
                 }
             }

@@ -107,9 +107,13 @@ namespace ZalleDor.Tests
             timer.Dispose();
         }
 
-        protected void Call(string handler, params object[] arguments)
+        /// <summary>
+        /// Calls a method of the form; a handler is called as its control would call it.
+        /// </summary>
+        protected void Call(string name, params object[] arguments)
         {
-            typeof(Form1).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, arguments.Length > 0 ? arguments : new object[] { form, EventArgs.Empty });
+            MethodInfo method = typeof(Form1).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            method.Invoke(form, method.GetParameters().Length == 2 && arguments.Length == 0 ? new object[] { form, EventArgs.Empty } : arguments);
         }
 
         public void Dispose()

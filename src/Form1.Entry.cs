@@ -189,10 +189,14 @@ namespace ZalleDor
             {
                 return;
             }
-            lblDialogue.Text = WatchList.SearchWatchList(txtEntryCall.Text.Trim());
-            if (LoTWUsers.CheckIfInList(txtEntryCall.Text.Trim()))
+            string call = txtEntryCall.Text.Trim();
+            if (WatchList.SearchWatchListBool(call))
             {
-                lblDialogue.Text += "\r\n" + txtEntryCall.Text.Trim() + " is a LoTW user";
+                lblDialogue.Text = WatchList.SearchWatchList(call);
+            }
+            if (LoTWUsers.CheckIfInList(call))
+            {
+                lblDialogue.Text += "\r\n" + call + " is a LoTW user";
             }
             if (Variables.FillFieldsWhenTabbingFromCall)
             {
@@ -202,6 +206,7 @@ namespace ZalleDor
 
         internal void ClearEntryFields(TextBox keep)
         {
+            lblDialogue.Text = "";
             foreach (Control control in Controls)
             {
                 if (control is TextBox && control != keep)

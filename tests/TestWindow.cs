@@ -90,7 +90,7 @@ namespace ZalleDor.Tests
                     if (open.GetType().Name == "MessageBoxForm")
                     {
                         timer.Stop();
-                        messageShown = (string)open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
+                        messageShown = open.Text + ": " + (string)open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
                         foreach (Control control in open.Controls)
                         {
                             if (control.Text == button)

@@ -75,7 +75,7 @@ namespace ZalleDor
             string text = "Contacts: " + QSOList.QSOlist.Count + "\r\n";
             foreach (IGrouping<string, VariablesQSORecord> mode in QSOList.QSOlist.GroupBy(record => record.fldMode))
             {
-                text += "    " + mode.Key + ": " + mode.Count() + "\r\n";
+                text += "    " + (mode.Key.Length > 0 ? mode.Key : "No mode") + ": " + mode.Count() + "\r\n";
             }
             text += "Points: " + MainWorker.TotalPoints() + "\r\nSections: " + OtherMultiplierLists.OtherMultipliers160.Count + "\r\nDX countries: " + OtherMultiplierLists.OtherMultipliers160DX.Count + "\r\nMultipliers: " + OtherMultiplierLists.TotalMultipliers() + "\r\nScore: " + MainWorker.TotalPoints() * OtherMultiplierLists.TotalMultipliers();
             lblStatistics.Text = text;
@@ -153,7 +153,7 @@ namespace ZalleDor
         public frmSectionMap()
         {
             Text = "Section Map";
-            ClientSize = new Size(480, 460);
+            ClientSize = new Size(700, 430);
             SectionList.AddSectionLabels(pnlSections, true);
             SectionList.ColorSectionsWorked(pnlSections);
             Controls.Add(pnlSections);

@@ -89,6 +89,10 @@ namespace ZalleDor.Tests
             Leave(form.txtEntryCall, "w1aw");
             Leave(form.txtEntryCall, "K9LATE");
             Assert.Equal("", form.lblDialogue.Text);
+            File.Delete(folder + "/../ACLog/WatchList.txt");
+            Restart();
+            Leave(form.txtEntryCall, "K1ABC");
+            Assert.Equal("K1ABC is a LoTW user", form.lblDialogue.Text);
         }
 
         [Fact]

@@ -78,19 +78,13 @@ namespace ZalleDor
     public static class AccessDatabaseManager
     {
         private static SqliteConnection connection;
-        private static string connectionPath;
 
         public static SqliteConnection GetConnection(string path)
         {
-            if (connection != null && connectionPath != path)
-            {
-                CloseMDBConnection();
-            }
             if (connection == null)
             {
                 connection = new SqliteConnection("Data Source=" + path.Replace('\\', Path.DirectorySeparatorChar));
                 connection.Open();
-                connectionPath = path;
             }
             return connection;
         }
@@ -178,7 +172,6 @@ namespace ZalleDor
             }
             QSOList.QSOlist.Clear();
             notReadBack.Clear();
-            LastLoadedPrimaryKeyNumberIncrement = 0;
             UpdateLogFile(path);
         }
 

@@ -196,7 +196,7 @@ namespace ZalleDor
             }
             if (LoTWUsers.CheckIfInList(call))
             {
-                lblDialogue.Text = (lblDialogue.TextLength > 0 ? lblDialogue.Text + "\r\n" : "") + call + " is a LoTW user";
+                lblDialogue.Text = (lblDialogue.Text.Length > 0 ? lblDialogue.Text + "\r\n" : "") + call + " is a LoTW user";
             }
             if (Variables.FillFieldsWhenTabbingFromCall)
             {

@@ -256,10 +256,11 @@ namespace ZalleDor
 
         private void UpdateScoreLabels()
         {
+            int points = MainWorker.TotalPoints();
             lblQSOs.Text = "Contacts: " + QSOList.QSOlist.Count;
-            lblPoints.Text = "Points: " + MainWorker.TotalPoints();
+            lblPoints.Text = "Points: " + points;
             lblMultipliers.Text = "Multipliers: " + OtherMultiplierLists.TotalMultipliers();
-            lblScore.Text = "Score: " + MainWorker.TotalPoints() * OtherMultiplierLists.TotalMultipliers();
+            lblScore.Text = "Score: " + points * OtherMultiplierLists.TotalMultipliers();
         }
 
         private void TellTCPClientsAboutFileChange()

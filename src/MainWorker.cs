@@ -171,7 +171,6 @@ namespace ZalleDor
                 CreateNewAccessDatabase(path);
             }
             QSOList.QSOlist.Clear();
-            notReadBack.Clear();
             UpdateLogFile(path);
         }
 

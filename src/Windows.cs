@@ -77,7 +77,8 @@ namespace ZalleDor
             {
                 text += "    " + (mode.Key.Length > 0 ? mode.Key : "No mode") + ": " + mode.Count() + "\r\n";
             }
-            text += "Points: " + MainWorker.TotalPoints() + "\r\nSections: " + OtherMultiplierLists.OtherMultipliers160.Count + "\r\nDX countries: " + OtherMultiplierLists.OtherMultipliers160DX.Count + "\r\nMultipliers: " + OtherMultiplierLists.TotalMultipliers() + "\r\nScore: " + MainWorker.TotalPoints() * OtherMultiplierLists.TotalMultipliers();
+            int points = MainWorker.TotalPoints();
+            text += "Points: " + points + "\r\nSections: " + OtherMultiplierLists.OtherMultipliers160.Count + "\r\nDX countries: " + OtherMultiplierLists.OtherMultipliers160DX.Count + "\r\nMultipliers: " + OtherMultiplierLists.TotalMultipliers() + "\r\nScore: " + points * OtherMultiplierLists.TotalMultipliers();
             lblStatistics.Text = text;
             Controls.Add(lblStatistics);
         }

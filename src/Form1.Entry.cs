@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -43,7 +44,7 @@ namespace ZalleDor
             LoadColumnWidth();
             WatchList.OpenWatchListFile();
             UpdateTitleBar();
-            lblTimeUTC.Text = DateTime.UtcNow.ToString("HH:mm:ss");
+            lblTimeUTC.Text = DateTime.UtcNow.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             ActiveControl = txtEntryCall;
             LoadingForm1 = false;
             fileTimer.Enabled = true;
@@ -79,7 +80,7 @@ namespace ZalleDor
         /// </summary>
         private void fileTimer_Tick(object sender, EventArgs e)
         {
-            lblTimeUTC.Text = DateTime.UtcNow.ToString("HH:mm:ss");
+            lblTimeUTC.Text = DateTime.UtcNow.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             if (TrackOperatingTime)
             {
                 OperatingTimeSeconds++;
@@ -147,7 +148,7 @@ namespace ZalleDor
                 }
                 if (txtEntryDate.TextLength == 0)
                 {
-                    txtEntryDate.Text = DateTime.UtcNow.ToString("yyyy/MM/dd");
+                    txtEntryDate.Text = DateTime.UtcNow.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
                 }
                 if (txtEntryTimeOn.TextLength == 0)
                 {

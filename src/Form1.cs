@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Media;
@@ -137,19 +138,24 @@ namespace ZalleDor
                 }
                 MainWorker.PostEnterProcessing(this, txtEntryCall, txtEntryFrequency);
             }
-            catch
+            catch (Exception ex)
             {
+                e.Result = ex;
             }
         }
 
         /// <summary>
-        /// Any result other than "None" or "Open", including a null result when the worker returned
-        /// early, falls through to the update path.
+        /// Any result other than "None" or "Open", including the error that stopped the worker,
+        /// which is shown first, falls through to the update path.
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             try
             {
+                if (e.Result is Exception)
+                {
+                    MessageBox.Show(((Exception)e.Result).Message + "\r\n\r\nError adding the contact to the log file.");
+                }
                 // For "None" the timer and database flag are reset and nothing is reloaded, since
                 // the stored record matched the expected key.
                 if ((e.Result as string) == "None")
@@ -178,6 +184,8 @@ namespace ZalleDor
             }
             catch
             {
+                fileTimer.Enabled = true;
+                accessingDatabase = false;
             }
         }
 
@@ -229,7 +237,7 @@ namespace ZalleDor
             DateTime utcNow = DateTime.UtcNow;
             // The date uses a slash-separated year/month/day pattern taken from the UTC clock, not
             // local time.
-            txtEntryDate.Text = utcNow.ToString("yyyy/MM/dd");
+            txtEntryDate.Text = utcNow.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
             txtEntryTimeOn.Text = lblTimeUTC.Text;
         }
 

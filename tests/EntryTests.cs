@@ -51,7 +51,7 @@ namespace ZalleDor.Tests
             Assert.True(form.fillFieldsWhenTabbingFromCallToolStripMenuItem.Checked);
             Leave(form.txtEntryCall, "K1ABC");
             Assert.Equal("160 CW 599 599 " + form.lblTimeUTC.Text, form.txtEntryBand.Text + " " + form.txtEntryMode.Text + " " + form.txtEntryRSTS.Text + " " + form.txtEntryRSTR.Text + " " + form.txtEntryTimeOn.Text);
-            Assert.Matches("^20[0-9][0-9]/[01][0-9]/[0-3][0-9]$", form.txtEntryDate.Text);
+            Assert.Matches("^20[0-9][0-9]/[01][0-9]/[0-3][0-9] [0-2][0-9]:[0-5][0-9]:[0-5][0-9]$", form.txtEntryDate.Text + " " + form.txtEntryTimeOn.Text);
         }
 
         [Fact]

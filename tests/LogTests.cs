@@ -36,6 +36,7 @@ namespace ZalleDor.Tests
             Assert.Equal(3, form.listView1.Items.Count);
             Assert.Equal("", form.txtEntryCall.Text);
             Assert.Equal("Score: 27", form.lblScore.Text);
+            Assert.Matches("^20[0-9][0-9]/[01][0-9]/[0-3][0-9] [0-2][0-9]:[0-5][0-9]:[0-5][0-9]$", QSOList.QSOlist[0].fldDateStr + " " + QSOList.QSOlist[0].fldTimeOnStr);
             Restart();
             Assert.Equal(3, form.listView1.Items.Count);
             Assert.Equal("ENGLAND", form.lstCountryWorked.Items[0]);
@@ -58,6 +59,19 @@ namespace ZalleDor.Tests
             Assert.Equal("1W1AW 2VE3XYZ 3N1XX 4K1ABC", Calls());
             Assert.NotEmpty(Directory.GetFiles(folder + "/Backup"));
             Assert.Equal("Score: 16", form.lblScore.Text);
+        }
+
+        [Fact]
+        public void AContactTheLogFileCannotTakeIsReportedAndTheClockGoesOn()
+        {
+            Start();
+            AccessDatabaseManager.CloseMDBConnection();
+            Directory.Delete(folder, true);
+            Answer("OK", () => Log("K1ABC", "CT"));
+            Assert.Contains("Error adding the contact to the log file.", messageShown);
+            Assert.Equal("K1ABC", form.txtEntryCall.Text);
+            Assert.True(form.fileTimer.Enabled);
+            Directory.CreateDirectory(folder);
         }
 
         [Fact]

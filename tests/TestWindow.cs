@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -21,6 +22,8 @@ namespace ZalleDor.Tests
         protected TestWindow()
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // A culture whose date and time separators are not / and :, as the log's are.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fi-FI");
             Directory.CreateDirectory(folder);
             MainWorker.userPathSettings = folder;
             MainWorker.userPathShared = folder + "/Shared";

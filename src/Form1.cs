@@ -113,8 +113,8 @@ namespace ZalleDor
             try
             {
                 // The timer stays off and accessingDatabase stays true until the completed handler
-                // resets both.
-                fileTimer.Enabled = false;
+                // resets both. The timer belongs to the form's thread, so it is stopped there.
+                Invoke((MethodInvoker)delegate { fileTimer.Enabled = false; });
                 accessingDatabase = true;
                 VariablesQSORecord vars = e.Argument as VariablesQSORecord;
                 MainWorker.AddRecord(vars, 0);

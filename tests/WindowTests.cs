@@ -26,7 +26,7 @@ namespace ZalleDor.Tests
         [Fact]
         public void CountryListGraphAndMapComeFromTheLog()
         {
-            Start();
+            QSOList.QSOlist.Clear();
             Assert.Empty(new frmCountryList().lstCountries.Items);
             LogFour();
             Assert.Equal(new object[] { "ENGLAND: 1" }, new frmCountryList().lstCountries.Items.Cast<object>());

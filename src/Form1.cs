@@ -27,7 +27,6 @@ namespace ZalleDor
             // The file timer is paused for the whole operation so its periodic work does not touch
             // the log while it is being rebuilt.
             fileTimer.Enabled = false;
-            MainWorker.LastLoadedPrimaryKeyNumberIncrement.ToString();
             SystemSounds.Asterisk.Play();
             // The log is rebuilt by deleting and re-adding every record, so the prompt warns that
             // record numbers can change and the step cannot be undone; anything other than OK
@@ -56,8 +55,7 @@ namespace ZalleDor
                         progressBar1.Visible = true;
                         foreach (VariablesQSORecord record in QSOListTemp.QSOlistTemp)
                         {
-                            VariablesQSORecord record2 = record;
-                            VariablesQSORecord vars = record2;
+                            VariablesQSORecord vars = record;
                             // Each record passes the same final check used for normal entry before
                             // it is written back, so the rebuilt file holds records in the same
                             // form as freshly logged ones.
@@ -310,11 +308,11 @@ namespace ZalleDor
                 // Widths are scaled to a 1920-pixel reference screen and to the form's share of
                 // the working area; for example a 200-pixel column in a 960-pixel form on a
                 // 1920-pixel screen is saved as 200 / 0.5 * 1.0 = 400.
-                double num = 1920f / Screen.PrimaryScreen.WorkingArea.Width;
-                double num2 = (float)base.Width / (float)Screen.PrimaryScreen.WorkingArea.Width;
+                double referenceScale = 1920f / Screen.PrimaryScreen.WorkingArea.Width;
+                double formShare = (float)base.Width / Screen.PrimaryScreen.WorkingArea.Width;
                 for (int i = 0; i < listView1.Columns.Count; i++)
                 {
-                    userPreferencesGeneric.UpdateUserPreferences(listView1.Columns[i].Text, Math.Round((double)listView1.Columns[i].Width / num2 * num, 0).ToString());
+                    userPreferencesGeneric.UpdateUserPreferences(listView1.Columns[i].Text, Math.Round(listView1.Columns[i].Width / formShare * referenceScale, 0).ToString());
                 }
 
                 userPreferencesGeneric.SaveSettingsFile(MainWorker.userPathSettings + "\\MainListColumnWidth.xml");
@@ -331,8 +329,8 @@ namespace ZalleDor
             {
                 UserPreferencesGeneric userPreferencesGeneric = new UserPreferencesGeneric();
                 userPreferencesGeneric.LoadSettingsFile(MainWorker.userPathSettings + "\\MainListColumnWidth.xml");
-                double num = 1920f / Screen.PrimaryScreen.WorkingArea.Width;
-                double num2 = (float)base.Width / (float)Screen.PrimaryScreen.WorkingArea.Width;
+                double referenceScale = 1920f / Screen.PrimaryScreen.WorkingArea.Width;
+                double formShare = (float)base.Width / Screen.PrimaryScreen.WorkingArea.Width;
                 for (int i = 0; i < listView1.Columns.Count; i++)
                 {
                     string userPerferences = userPreferencesGeneric.GetUserPerferences(listView1.Columns[i].Text, "");
@@ -344,7 +342,7 @@ namespace ZalleDor
                     int result = 0;
                     if (int.TryParse(userPerferences, out result))
                     {
-                        listView1.Columns[i].Width = (int)Math.Round(result * num2 / num, 0);
+                        listView1.Columns[i].Width = (int)Math.Round(result * formShare / referenceScale, 0);
                     }
                 }
             }

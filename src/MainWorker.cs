@@ -197,7 +197,7 @@ namespace ZalleDor
         /// Stores the record; with 0, a contact just entered, it also joins QSOlist under the key it
         /// was given.
         /// </summary>
-        public static void AddRecord(VariablesQSORecord record, int n)
+        public static void AddRecord(VariablesQSORecord record, int recordSource)
         {
             object[] values = new object[VariablesQSORecord.TextFields.Length];
             for (int i = 0; i < values.Length; i++)
@@ -208,7 +208,7 @@ namespace ZalleDor
             {
                 command.ExecuteNonQuery();
             }
-            if (n == 0)
+            if (recordSource == 0)
             {
                 QSOList.QSOlist.Add(record);
                 notReadBack.Add(record);

@@ -170,7 +170,7 @@ namespace ZalleDor
             Text = "Voice Navigation";
             ClientSize = new Size(280, 140);
             string[] choices = { "Off", "Call field only", "Every field with a .wav file" };
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < choices.Length; i++)
             {
                 radChoices[i] = new RadioButton { Text = choices[i], Location = new Point(12, 12 + 26 * i), Width = 250, Checked = Variables.VoiceNavigationEnabled == i };
                 Controls.Add(radChoices[i]);
